@@ -62,6 +62,7 @@ public class SpiritHorseController : MonoBehaviour
         MeshRenderer mr = transform.FindChild("Body").GetComponent<MeshRenderer>();
         bodyMaterial = mr.material;
         collisionParticle = transform.parent.FindChild("CollisionParticle").gameObject;
+        StartCoroutine("TouchControll");
     }
 
     float atti;
@@ -217,8 +218,8 @@ public class SpiritHorseController : MonoBehaviour
                 return;
             }
 
-            // Each hit removes 5 HP, so with no HpLv upgrade one hit ends the game.
-            hp -= 5;
+            // Each hit removes 1 HP, so the base 5 HP takes five hits and each HpLv level adds one.
+            hp -= 1;
             SetHpEffect();
 
             if (hp > 0)
