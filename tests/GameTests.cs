@@ -12,7 +12,8 @@ public class GameTests
 {
 	public GameTests()
 	{
-		PlayerPrefs.path = Path.GetTempFileName();
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "game-tests-playerprefs.txt");
+		PlayerPrefs.DeleteAll();
 		Engine.Reset();
 		UnityEngine.Random.InitState(1);
 		Game.Register();
