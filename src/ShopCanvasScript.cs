@@ -11,6 +11,7 @@ public class ShopCanvasScript : MonoBehaviour
         if (GameObject.Find("ShopCanvas"))
         {
             Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(gameObject);
         transform.name = "ShopCanvas";

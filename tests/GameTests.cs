@@ -95,8 +95,10 @@ public class GameTests
 		Engine.Load("Gameplay");
 		Assert.False(panel.activeInHierarchy);
 		Engine.Load("MainMenu");
+		GameObject copy = GameObject.Find("Shop Canvas");
 		Wait(0.1f);
 		Assert.Single(Engine.objects, g => g.name == "ShopCanvas");
+		Assert.Equal("Shop Canvas", copy.name);
 		Assert.False(panel.activeInHierarchy);
 	}
 
