@@ -7,16 +7,16 @@ public class CommonObstacle : MonoBehaviour
     public ParticleSystem breakParticle;
 
     /// <summary>
-    /// bre reports whether the obstacle broke. Colliders are disabled so the broken pieces can't
+    /// broken reports whether the obstacle broke. Colliders are disabled so the broken pieces can't
     /// trigger again.
     /// </summary>
-    public void Attacked(ref bool bre)
+    public void Attacked(ref bool broken)
     {
         if (breakable)
         {
             body.SetActive(false);
             breakParticle.Play();
-            bre = true;
+            broken = true;
             Collider[] cols = GetComponentsInChildren<Collider>();
             for(int i = 0; i < cols.Length; i++)
             {
@@ -25,7 +25,7 @@ public class CommonObstacle : MonoBehaviour
         }
         else
         {
-            bre = false;
+            broken = false;
         }
     }
 }

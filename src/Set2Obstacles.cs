@@ -8,12 +8,12 @@ public class Set2Obstacles : MonoBehaviour
     void Start()
     {
         // Leaves one random lane of the three open so the row can always be passed.
-        bool[] b = new bool[3] { true, true, true };
+        bool[] blocked = new bool[3] { true, true, true };
         int rand = Random.Range(0, 3);
-        b[rand] = false;
+        blocked[rand] = false;
         for (int i = 0; i < 3; i++)
         {
-            if (b[i])
+            if (blocked[i])
             {
                 GameObject g = Instantiate(obstacle);
                 g.transform.parent = transform;

@@ -200,9 +200,9 @@ public class SpiritHorseController : MonoBehaviour
             // An unbreakable one falls through to the shield and HP checks.
             if (powered)
             {
-                bool dummy = false;
-                col.gameObject.GetComponent<CommonObstacle>().Attacked(ref dummy);
-                if (dummy)
+                bool broken = false;
+                col.gameObject.GetComponent<CommonObstacle>().Attacked(ref broken);
+                if (broken)
                 {
                     gameController.YasaiPoint += 10;
                     StartCoroutine("ShakeCamera");
