@@ -9,8 +9,7 @@ public class Set2Obstacles : MonoBehaviour
     {
         // Leaves one random lane of the three open so the row can always be passed.
         bool[] blocked = new bool[3] { true, true, true };
-        int rand = Random.Range(0, 3);
-        blocked[rand] = false;
+        blocked[Random.Range(0, 3)] = false;
         for (int i = 0; i < 3; i++)
         {
             if (blocked[i])

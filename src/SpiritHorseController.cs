@@ -59,8 +59,7 @@ public class SpiritHorseController : MonoBehaviour
         evesys = GameObject.Find("EventSystem").GetComponent<EventSystem>();
         animator = GetComponent<Animator>();
         audioSource = GetComponent<AudioSource>();
-        MeshRenderer mr = transform.FindChild("Body").GetComponent<MeshRenderer>();
-        bodyMaterial = mr.material;
+        bodyMaterial = transform.FindChild("Body").GetComponent<MeshRenderer>().material;
         collisionParticle = transform.parent.FindChild("CollisionParticle").gameObject;
         StartCoroutine("TouchControll");
     }
@@ -238,16 +237,14 @@ public class SpiritHorseController : MonoBehaviour
         if (tag == "Item")
         {
             ItemScript itemScript = col.gameObject.GetComponent<ItemScript>();
-            int num = itemScript.itemNum;
-            int value = itemScript.itemValue;
 
             audioSource.PlayOneShot(getItem);
             // Item 0 is a tomato worth tomatoValue times its value. Items 1 and 2 give 1 point and
             // start the magnet or the shield.
-            switch (num)
+            switch (itemScript.itemNum)
             {
                 case 0:
-                    gameController.YasaiPoint += tomatoValue * value;
+                    gameController.YasaiPoint += tomatoValue * itemScript.itemValue;
                     Destroy(col.gameObject);
                     break;
                 case 1:
